@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Projectile that can pass through several enemies, limited by pierce and a two-second life.
+/// </summary>
+public class missle : MonoBehaviour {
+    public float speed;
+    public float damage;
+    public int pierce;
+    private float destroytimer = 2;
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        // Checked each frame, so a spent missile can still move one more step this frame.
+        if(pierce <= 0){
+            Destroy(gameObject);
+        }
+        destroytimer -= Time.deltaTime;
+        if(destroytimer <= 0)
+        {
+            Destroy(gameObject);
+        }
+        // Moves a fixed step each frame regardless of frame time.
+        transform.Translate(Vector3.up * speed);
+    }
+}
