@@ -47,9 +47,11 @@ static void Frames(int count)
     for (int i = 0; i < count && !Engine.quit; i++) Engine.Frame(1 / 60f);
 }
 
-// Uses an active control as its onClick or onValueChanged would; a last word is the value to set first.
+// Uses an active control, shown for a frame first, as its onClick or onValueChanged would; a last
+// word is the value to set first.
 static void Click(string rest)
 {
+    Frames(1);
     var controls = UnityEngine.Object.FindObjectsOfType<Selectable>();
     var control = controls.FirstOrDefault(c => c.name == rest);
     int cut = rest.LastIndexOf(' ');

@@ -9,9 +9,10 @@ public class GameOver : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Any key reloads the current scene, restarting the game.
+        // Any key reloads the current scene, restarting the game with time running again.
         if (Input.anyKeyDown)
         {
+            Time.timeScale = 1;
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
     }

@@ -36,6 +36,7 @@ namespace UnityEngine
             events.Clear();
             contacts.Clear();
             activeScene = name;
+            sceneToLoad = null;
             scenes[name]();
         }
 
@@ -60,12 +61,7 @@ namespace UnityEngine
             Input.EndFrame();
             foreach (var obj in destroyQueue.ToList()) DestroyNow(obj);
             destroyQueue.Clear();
-            if (sceneToLoad != null)
-            {
-                string name = sceneToLoad;
-                sceneToLoad = null;
-                Load(name);
-            }
+            if (sceneToLoad != null) Load(sceneToLoad);
         }
 
         static void WakeAndStart()
