@@ -20,7 +20,7 @@ public static class Scenes
     {
         var menu = Add<StartScreen>("StartScreen");
         menu.anim = menu.gameObject.AddComponent<Animator>();
-        menu.anim.events["Start"] = ("GameStart", 1);
+        menu.anim.events.Add(("Start", "GameStart", 1));
         Click<Button>("Start", null, menu.StartPressed);
         Click<Button>("Information", null, menu.Information);
         Click<Button>("Highscore", null, menu.HighScore);
@@ -76,11 +76,11 @@ public static class Scenes
             (e.health, e.speed, e.attackRange, e.range, e.damage, e.fireCD, e.units, e.rotationSpeed) = (health, speed, range, range, damage, fireCD, units, 300);
             e.guns = new[] { Make("gun", e.transform, 0, 0.6f).transform };
             e.bullet = enemyBullet.gameObject;
-            e.gameObject.AddComponent<Animator>().events["die"] = ("Destroy", 0.5f);
+            e.gameObject.AddComponent<Animator>().events.AddRange(new[] { ("die", "DeathSound", 0f), ("die", "Destroy", 0.5f) });
             Box(e.gameObject, 1, false);
             e.healthCanvas = Make("canvas", e.transform).transform;
             e.healthBar = Add<Slider>(name + " health", e.healthCanvas);
-            e.deathSound = new[] { Sound(e.gameObject), Sound(e.gameObject) };
+            e.deathSound = new[] { Sound(e.gameObject, 1), Sound(e.gameObject, 1) };
             return e.gameObject;
         }
         spawner.walkingTurret = Enemy<EnemyShip>("walking turret", 40, 1.5f, 5, 10, 1.5f, 50);
@@ -98,7 +98,7 @@ public static class Scenes
 
         var player = Add<Player>("Player", null, 4, -12, "Player");
         player.health = 100;
-        player.gameObject.AddComponent<Animator>().events["teleport"] = ("Teleport", 1);
+        player.gameObject.AddComponent<Animator>().events.Add(("teleport", "Teleport", 1));
         player.gameObject.AddComponent<SpriteRenderer>();
         Box(player.gameObject, 1, false);
         var builder = Make("builder", player.transform, 0, 0, "builder").transform;

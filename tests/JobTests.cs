@@ -142,6 +142,7 @@ public class JobTests
         Assert.Equal(560, Brains.brain.money);
         Assert.Equal(1, Brains.brain.kills);
         Assert.True(car != null);
+        Assert.Contains(car.deathSound, sound => sound.isPlaying);
         Wait(0.5f);
         Assert.True(car == null);
     }
@@ -296,7 +297,9 @@ public class JobTests
         Wait(0.1f);
         Assert.True((turret.transform.rotation * At(1, 0) - (near.transform.position - turret.transform.position).normalized).magnitude < 0.05f);
         Wait(2);
-        Assert.InRange(near.health, 0, 80);
+        Assert.Equal(70, near.health);
+        Wait(1.5f);
+        Assert.Equal(40, near.health);
         Assert.Equal(100, far.health);
     }
 

@@ -269,14 +269,15 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        /// <summary>Animation events: when the bool turns true, the method is called after the clip's length.</summary>
-        public Dictionary<string, (string method, float clipLength)> events = new Dictionary<string, (string, float)>();
+        /// <summary>Animation events: when the bool turns true, the method is called by name after the clip's length.</summary>
+        public List<(string parameter, string method, float clipLength)> events = new List<(string, string, float)>();
 
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 
         public void SetBool(string name, bool value)
         {
-            if (value && !GetBool(name) && events.TryGetValue(name, out var e)) Engine.AnimationEvent(this, e.method, e.clipLength);
+            if (value && !GetBool(name))
+                foreach (var e in events.Where(e => e.parameter == name)) Engine.AnimationEvent(this, e.method, e.clipLength);
             bools[name] = value;
         }
     }
