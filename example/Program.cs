@@ -14,7 +14,7 @@ Console.WriteLine("Commands: down KEY, up KEY, press KEY, mouse X Y, wait SECOND
 for (string line; !Engine.quit && (line = Console.ReadLine()) != null;)
 {
     try { Run(line.Trim()); }
-    catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) { Console.WriteLine($"? {line}: {e.Message}"); }
+    catch (Exception e) { Console.WriteLine($"? {line}: {e.Message}"); }
 }
 
 static void Run(string line)

@@ -48,10 +48,10 @@ namespace UnityEngine
             WakeAndStart();
             for (fixedTime += Time.deltaTime; fixedTime >= FixedStep && Time.timeScale > 0; fixedTime -= FixedStep)
             {
-                Send("FixedUpdate", null, true);
+                Send("FixedUpdate");
                 Contacts();
             }
-            Send("Update", null, true);
+            Send("Update");
             RunCoroutines();
             foreach (var e in events.Where(e => e.at <= Time.time).ToList())
             {
@@ -71,20 +71,21 @@ namespace UnityEngine
                 go.awake = true;
                 foreach (var b in go.components.OfType<MonoBehaviour>().ToList()) Call(b, "Awake", null);
             }
-            foreach (var b in Behaviours(false).Where(b => !b.started).ToList())
+            foreach (var b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
                 Call(b, "Start", null);
             }
         }
 
-        static IEnumerable<Behaviour> Behaviours(bool startedOnly) => objects.Where(g => g.activeInHierarchy).ToList()
-            .SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()).Where(b => b.enabled && (b.started || !startedOnly));
+        static List<MonoBehaviour> Behaviours() =>
+            objects.Where(g => g.activeInHierarchy).ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 
-        static void Send(string message, object arg, bool startedOnly)
+        // Each behaviour that is still active and enabled when its turn comes, and has started.
+        static void Send(string message)
         {
-            foreach (var b in Behaviours(startedOnly).ToList())
-                if (b.gameObject.activeInHierarchy && b.enabled && !b.destroyed) Call(b, message, arg);
+            foreach (var b in Behaviours())
+                if (b.started && b.gameObject.activeInHierarchy && b.enabled && !b.destroyed) Call(b, message, null);
         }
 
         internal static void SendMessage(GameObject go, string message, object arg)
