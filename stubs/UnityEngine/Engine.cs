@@ -160,7 +160,7 @@ namespace UnityEngine
                 }
             }
             foreach (var (a, b) in contacts.Where(p => !now.Contains(p)).ToList())
-                if ((a.isTrigger || b.isTrigger) && a != null && b != null)
+                if (a != null && b != null && (a.isTrigger || b.isTrigger))
                 {
                     SendMessage(a.gameObject, "OnTriggerExit2D", b);
                     SendMessage(b.gameObject, "OnTriggerExit2D", a);

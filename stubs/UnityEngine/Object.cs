@@ -44,13 +44,9 @@ namespace UnityEngine
             go.activeSelf = source.activeSelf;
             map[source] = go;
             map[source.transform] = go.transform;
-            if (parent != null)
-            {
-                go.transform.parent = parent;
-                parent.children.Add(go.transform);
-                go.transform.localPosition = source.transform.localPosition;
-                go.transform.localRotation = source.transform.localRotation;
-            }
+            go.transform.SetParent(parent);
+            go.transform.localPosition = source.transform.localPosition;
+            go.transform.localRotation = source.transform.localRotation;
             foreach (var comp in source.components.Skip(1))
             {
                 var clone = (Component)Activator.CreateInstance(comp.GetType(), true);
