@@ -45,7 +45,7 @@ public class BuyPart : MonoBehaviour {
             Destroy(player.frame);
             player.frame = f;
             // A frame's Part.value becomes the player's health, replacing the current value
-            // outright.
+            // outright; Buy puts the old health back when the frame is only re-equipped.
             player.health = f.GetComponent<Part>().value;
             break;
             case parts.gun:
@@ -80,8 +80,10 @@ public class BuyPart : MonoBehaviour {
             buy.Play();
             Thepart();    
         } else if(bought){
+            float health = player.health;
             buy.Play();
             Thepart();
+            player.health = health;
         }
     }
 }

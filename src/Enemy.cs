@@ -208,6 +208,7 @@ public class Enemy : MonoBehaviour {
         }
         SetWaypoints();
         pathIndex = 0;
+        NextWaypoint();
     }
     protected virtual void SetWaypoints()
     {
@@ -323,9 +324,11 @@ public class Enemy : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Only starts the death animation and pays out; the object is removed elsewhere.
+    /// Only starts the death animation and pays out; the object is removed elsewhere. Setting the
+    /// dead flag keeps Update from paying again for an enemy that died another way.
     /// </summary>
     protected virtual void Die(){
+        dead = true;
         anim.SetBool("die",true);
         Brains.brain.money += units;
         Brains.brain.kills++;

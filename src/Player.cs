@@ -255,12 +255,6 @@ public class Player : MonoBehaviour
         rotationSpeed = wing.GetComponent<Part>().value;
         speed = trusters.GetComponent<Part>().value;
         maxhealth = frame.GetComponent<Part>().value;
-        // Health is only lowered here, when a smaller frame cuts maxhealth. It is never raised.
-        if(health >= maxhealth)
-        {
-            health = maxhealth;
-        }
-        healthbar.maxValue = maxhealth;
         damage = guns.GetComponent<Part>().value;
         fireCD = guns.GetComponent<Part>().fireCD;
 
@@ -275,6 +269,13 @@ public class Player : MonoBehaviour
         ps = trusters.transform.GetChild(0).transform.GetComponentsInChildren<ParticleSystem>();
 
         CheckSet();
+        // Health is only lowered here, when a smaller frame or set bonus cuts maxhealth. It is
+        // never raised.
+        if(health >= maxhealth)
+        {
+            health = maxhealth;
+        }
+        healthbar.maxValue = maxhealth;
     }
 
     void CheckSet()

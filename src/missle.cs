@@ -24,7 +24,7 @@ public class missle : MonoBehaviour {
         {
             Destroy(gameObject);
         }
-        // Moves a fixed step each frame regardless of frame time.
-        transform.Translate(Vector3.up * speed);
+        // Speed is a distance per physics step, as a bullet's, scaled by frame time.
+        transform.Translate(Vector3.up * speed * Time.deltaTime / Time.fixedDeltaTime);
     }
 }

@@ -74,6 +74,13 @@ public class JobTests
         Assert.InRange(Ship.missleCooldownImage.fillAmount, 0.35f, 0.4f);
         Hold(KeyCode.Mouse1, 2.6f);
         Assert.Single(All<missle>());
+
+        // At 10 frames a second it flies as far as at 60: 0.5 a physics step is 12.5 in half a second.
+        Load();
+        Press(KeyCode.Mouse1);
+        var missile = All<missle>()[0].transform;
+        for (int frame = 0; frame < 5; frame++) Engine.Frame(0.1f);
+        Assert.InRange(Vector3.Distance(missile.position, Ship.transform.position), 12, 13);
     }
 
     [Fact]

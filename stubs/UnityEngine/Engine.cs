@@ -205,6 +205,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
+        public static float fixedDeltaTime => Engine.FixedStep;
         internal static float unscaledTime;
         // Kept across scene loads, as in Unity.
         public static float timeScale = 1;
