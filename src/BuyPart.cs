@@ -28,19 +28,19 @@ public class BuyPart : MonoBehaviour {
     private void Thepart(){ 
         switch(thepart){
             case parts.wings:
-            var w = Instantiate(part, player.wing.transform.position, player.wing.transform.rotation) as GameObject;
+            var w = Instantiate(part, player.wing.transform.position, player.wing.transform.rotation);
             w.transform.SetParent(playerBuilder);
             Destroy(player.wing);
             player.wing = w;
             break;
             case parts.truster:
-            var t = Instantiate(part, player.trusters.transform.position, player.trusters.transform.rotation) as GameObject;
+            var t = Instantiate(part, player.trusters.transform.position, player.trusters.transform.rotation);
             t.transform.SetParent(playerBuilder);
             Destroy(player.trusters);
             player.trusters = t;
             break;
             case parts.frame:
-            var f = Instantiate(part, player.frame.transform.position, player.frame.transform.rotation) as GameObject;
+            var f = Instantiate(part, player.frame.transform.position, player.frame.transform.rotation);
             f.transform.SetParent(playerBuilder);
             Destroy(player.frame);
             player.frame = f;
@@ -49,14 +49,14 @@ public class BuyPart : MonoBehaviour {
             player.health = f.GetComponent<Part>().value;
             break;
             case parts.gun:
-            var g = Instantiate(part, player.guns.transform.position, player.guns.transform.rotation) as GameObject;
+            var g = Instantiate(part, player.guns.transform.position, player.guns.transform.rotation);
             g.transform.SetParent(playerBuilder);
             Destroy(player.guns);
             player.guns = g;
             break;
             case parts.turret:
             // The new turret is not parented to the builder, unlike the other parts.
-            var tur = Instantiate(part,player.Turret.transform.position,player.Turret.transform.rotation) as GameObject;
+            var tur = Instantiate(part,player.Turret.transform.position,player.Turret.transform.rotation);
             Destroy(player.Turret);
             player.Turret = tur;
             break;

@@ -317,9 +317,9 @@ public class Enemy : MonoBehaviour {
             foreach (Transform gun in guns)
             {
                 //create bullet
-                var b = Instantiate(bullet, gun.position, gun.rotation) as GameObject;
+                var b = Instantiate(bullet, gun.position, gun.rotation);
                 // Bullets carry this enemy's damage, replacing the prefab value.
-                b.gameObject.GetComponent<Bullet>().damage = damage;
+                b.GetComponent<Bullet>().damage = damage;
             }
         }
     }

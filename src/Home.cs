@@ -12,7 +12,7 @@ public class Home : MonoBehaviour {
     private Transform player;
 	// Use this for initialization
 	void Start () {
-        player = FindObjectOfType<Player>().gameObject.transform;
+        player = FindObjectOfType<Player>().transform;
     }
 	
 	// Update is called once per frame

@@ -211,18 +211,18 @@ public class Player : MonoBehaviour
             {
                 // Each gun restarts the same AudioSource, so several guns give one shot sound.
                 shoot.Play();
-                var cb = Instantiate(bullet, guntransform.position, guntransform.rotation) as GameObject;
-                cb.gameObject.GetComponent<Bullet>().damage = damage;
+                var cb = Instantiate(bullet, guntransform.position, guntransform.rotation);
+                cb.GetComponent<Bullet>().damage = damage;
                 // Bullet speed comes from ship speed, e.g. speed 10 gives 0.5.
-                cb.gameObject.GetComponent<Bullet>().speed = speed / 20;
+                cb.GetComponent<Bullet>().speed = speed / 20;
             }
         }
         if (Input.GetMouseButton(1) && missleCoolDownLeft <= 0)
         {
             shoot.Play();
             missleCoolDownLeft = missleCoolDown;
-            var cb = Instantiate(Missle, transform.position, transform.rotation) as GameObject;
-            cb.gameObject.GetComponent<missle>().speed = speed / 20;
+            var cb = Instantiate(Missle, transform.position, transform.rotation);
+            cb.GetComponent<missle>().speed = speed / 20;
         }
 
         if (Input.GetKeyDown(KeyCode.R) && teleportcooldown <= 0)
@@ -266,7 +266,7 @@ public class Player : MonoBehaviour
             gunTransform[i] = guns.transform.GetChild(i);
         }
 
-        ps = trusters.transform.GetChild(0).transform.GetComponentsInChildren<ParticleSystem>();
+        ps = trusters.transform.GetChild(0).GetComponentsInChildren<ParticleSystem>();
 
         CheckSet();
         // Health is only lowered here, when a smaller frame or set bonus cuts maxhealth. It is

@@ -12,7 +12,7 @@ public class PowerCell : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        player = FindObjectOfType<Player>().gameObject.transform;
+        player = FindObjectOfType<Player>().transform;
 
         anim = gameObject.GetComponent<Animator>();
     }

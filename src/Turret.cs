@@ -42,9 +42,9 @@ public class Turret : MonoBehaviour
             }
         }
 
-        if (enemyToAttack != null && Vector2.Distance(transform.position, enemyToAttack.gameObject.transform.position) < range)
+        if (enemyToAttack != null && Vector2.Distance(transform.position, enemyToAttack.transform.position) < range)
         {
-            var difference = enemyToAttack.gameObject.transform.position - transform.position;
+            var difference = enemyToAttack.transform.position - transform.position;
             var rotation = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.AngleAxis(rotation, Vector3.forward);
 
@@ -67,8 +67,8 @@ public class Turret : MonoBehaviour
         {
             for (int i = 0; i < fireTimes; i++)
             {
-                var cb = Instantiate(bullet, gun.position, gun.rotation) as GameObject;
-                cb.gameObject.GetComponent<Bullet>().damage = damage;
+                var cb = Instantiate(bullet, gun.position, gun.rotation);
+                cb.GetComponent<Bullet>().damage = damage;
                 yield return new WaitForSeconds(0.2f);
             }
         }
