@@ -8,7 +8,7 @@ public class Bomber : Enemy {
 	protected override void Start () {
         base.Start();
 	}
-    protected override void Attack(Vector3 waypoint)
+    protected override void Attack(Vector3 target)
     {
         Debug.Log("attack");
         // Keeps only z and w so the turn stays in the 2D plane.

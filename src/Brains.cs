@@ -56,8 +56,7 @@ public class Brains : MonoBehaviour {
             if(cooldownLeft <= 0){
                 cooldownLeft = Cooldown;
                 // Range(0,2) with int bounds returns only 0 or 1, so the default case never runs.
-                int RNG3 = Random.Range(0,2);
-                switch(RNG3){
+                switch(Random.Range(0,2)){
                     case 0: targettower = targetTower.b;
                     break;
                     case 1: targettower = targetTower.c;

@@ -288,26 +288,26 @@ public class Enemy : MonoBehaviour {
         int random = Random.Range(0,deathSound.Length);
         deathSound[random].Play();
     }
-    protected virtual bool CanAttackplayer(Vector2 player)//support function
+    protected virtual bool CanAttackplayer(Vector2 target)//support function
     {
-        if(Vector2.Distance(transform.position,player) < attackRange && !playa.died)
+        if(Vector2.Distance(transform.position,target) < attackRange && !playa.died)
         {
             return true;
         }
         return false;
     }
-    protected virtual bool CanAttack(Vector2 player)//support function
+    protected virtual bool CanAttack(Vector2 target)//support function
     {
-        if (Vector2.Distance(transform.position, player) < attackRange)
+        if (Vector2.Distance(transform.position, target) < attackRange)
         {
             return true;
         }
         return false;
     }
-    protected virtual void Attack(Vector3 waypoint)
+    protected virtual void Attack(Vector3 target)
     {
         anim.SetBool("attack", true);
-        Quaternion rotation = Quaternion.LookRotation(waypoint - transform.position, transform.TransformDirection(Vector3.back));
+        Quaternion rotation = Quaternion.LookRotation(target - transform.position, transform.TransformDirection(Vector3.back));
         // Turns three times faster while attacking than while moving.
         transform.rotation = Quaternion.RotateTowards(transform.rotation, new Quaternion(0, 0, rotation.z,rotation.w), Time.deltaTime * rotationSpeed * 3);
         //shoot

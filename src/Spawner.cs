@@ -22,13 +22,13 @@ public class Spawner : MonoBehaviour
     public GameObject spaceshipTank;
 
     public AudioSource thiryseconds;
-    private bool thiryHasPlayer;
+    private bool thirtyHasPlayed;
     public AudioSource twentyseconds;
     private bool twentyHasPlayed;
     public AudioSource tenseconds;
     private bool tenHasPlayed;
     public AudioSource fiveseconds;
-    private bool fivehasPlayer;
+    private bool fiveHasPlayed;
     public AudioSource goodluck;
     private bool goodluckHasPlayed;
 
@@ -67,13 +67,13 @@ public class Spawner : MonoBehaviour
 
         // Each voice cue has a one-second window and a flag, so it plays once per countdown. The
         // else-if chain allows at most one cue per frame.
-        if (coolDownLeft <= 30 && coolDownLeft >= 29 && !thiryHasPlayer)
+        if (coolDownLeft <= 30 && coolDownLeft >= 29 && !thirtyHasPlayed)
         {
             if (!thiryseconds.isPlaying)
             {
                 thiryseconds.Play();
             }
-            thiryHasPlayer = true;
+            thirtyHasPlayed = true;
         }
         else if (coolDownLeft <= 20 && coolDownLeft >= 19 && !twentyHasPlayed)
         {
@@ -91,13 +91,13 @@ public class Spawner : MonoBehaviour
             }
             tenHasPlayed = true;
         }
-        else if (coolDownLeft <= 6 && coolDownLeft >= 5 && !fivehasPlayer)
+        else if (coolDownLeft <= 6 && coolDownLeft >= 5 && !fiveHasPlayed)
         {
             if (!fiveseconds.isPlaying)
             {
                 fiveseconds.Play();
             }
-            fivehasPlayer = true;
+            fiveHasPlayed = true;
         }
         else if (coolDownLeft <= 0)
         {
@@ -129,33 +129,33 @@ public class Spawner : MonoBehaviour
     {
         // Chances: walkingTurret 20%, gunner 20%, bomber 10%, battlecar 15%, scout 15%, sniper
         // 10%, groundtank 5%, spaceshipTank 5%.
-        float rndDouble = Random.value;
+        float rnd = Random.value;
 
-        if (rndDouble < 0.2f)
+        if (rnd < 0.2f)
         {
             Instantiate(walkingTurret, transform.position, transform.rotation);
         }
-        else if (rndDouble < 0.4f)
+        else if (rnd < 0.4f)
         {
             Instantiate(spaceshipgunner, transform.position, transform.rotation);
         }
-        else if (rndDouble < 0.5f)
+        else if (rnd < 0.5f)
         {
             Instantiate(bomber, transform.position, transform.rotation);
         }
-        else if (rndDouble < 0.65f)
+        else if (rnd < 0.65f)
         {
             Instantiate(battlecar, transform.position, transform.rotation);
         }
-        else if (rndDouble < 0.8f)
+        else if (rnd < 0.8f)
         {
             Instantiate(scout, transform.position, transform.rotation);
         }
-        else if (rndDouble < 0.9f)
+        else if (rnd < 0.9f)
         {
             Instantiate(sniper, transform.position, transform.rotation);
         }
-        else if (rndDouble < 0.95f)
+        else if (rnd < 0.95f)
         {
             Instantiate(groundtank, transform.position, transform.rotation);
         }
@@ -173,10 +173,10 @@ public class Spawner : MonoBehaviour
         // The product is always even, so the division is exact. Wave 1 gives 1+4=5, wave 3 gives
         // 6+2=8, and wave 5 gives 15+0=15.
         enemyCount = ((1 + wave) * wave) / 2 + (5-wave);
-        thiryHasPlayer = false;
+        thirtyHasPlayed = false;
         twentyHasPlayed = false;
         tenHasPlayed = false;
-        fivehasPlayer = false;
+        fiveHasPlayed = false;
         goodluckHasPlayed = false;
         skipWave.SetActive(true);
     }
